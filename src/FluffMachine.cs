@@ -72,8 +72,8 @@ public class FluffMachine : MonoBehaviour
             return;
         }
 
-        // Every 10 s, particles step up if time fell since the previous frame. Otherwise, for
-        // example on a frame where bonus time was added, they step down.
+        // Every 10 s, particles step up if time fell since the previous check. Otherwise, when
+        // bonus time made up for it, they step down.
         if (speedTimer > 10)
         {
             speedTimer -= 10;
@@ -113,8 +113,7 @@ public class FluffMachine : MonoBehaviour
                 }
 
             }
+            lastCheckedtTimeLeft = timeRemaining;
         }
-        // Updated every frame, so the comparison above spans one frame, not the 10 s interval.
-        lastCheckedtTimeLeft = timeRemaining;
     }
 }

@@ -163,8 +163,8 @@ public class PlayerController : MonoBehaviour
                 {
                     CurrentHeldResource.OnItemDropped(dustKickTemplate);
                     CurrentHeldResource.transform.SetParent(null, true);
-                    // Subtracting down raises the item by 0.3 units.
-                    CurrentHeldResource.transform.position -= Vector3.down * 0.3f;
+                    // The item is set 0.3 units lower.
+                    CurrentHeldResource.transform.position += Vector3.down * 0.3f;
                     CurrentHeldResource = null;
                 }
 
@@ -240,8 +240,8 @@ public class PlayerController : MonoBehaviour
 
         if (Input.GetButtonDown("Dash"))
         {
-            // Needs more than one dash. Exactly 1.0 is not enough.
-            if (dashesLeft > 1)
+            // Needs one whole dash.
+            if (dashesLeft >= 1)
             {
                 dashesLeft -= 1;
                 burst = burstDashPower;

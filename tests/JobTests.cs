@@ -80,6 +80,11 @@ public class JobTests
         Assert.False(sprite.flipX);
         game.Wait(1.6);
         Assert.Contains("Pip3 (-6, 4) sprite=pip_on", game.Run("look"));
+
+        mia.Dashes = 1;
+        mia.dashesLeft = 1;
+        game.Run("press Dash");
+        Assert.Equal(0f, mia.dashesLeft, 3);
     }
 
     [Fact]
@@ -103,6 +108,7 @@ public class JobTests
         game.WalkTo(stand.transform.position.x, -3);
         game.Run("press Pickup");
         Assert.Null(held.transform.parent);
+        Assert.Equal(mia.position.y - 0.3f, held.transform.position.y, 3);
         game.Wait(3);
         game.Run("press Pickup");
         Assert.Same(mia, held.transform.parent);
@@ -190,16 +196,20 @@ public class JobTests
         Assert.InRange(timer.sliderFill.color.r, 0.1f, 0.4f);
         Assert.Equal(9f, fluff.emission.rateOverTime.constant);
         Assert.Equal(1f, fluff.main.startSpeed.constant);
+        timer.TimerDuration += 15;
+        game.Wait(10);
+        Assert.Equal(5f, fluff.emission.rateOverTime.constant);
+        Assert.Equal(0.5f, fluff.main.startSpeed.constant);
 
         var done = Find<BasicBear>();
         Complete(done);
-        var onBelt = FindAll<BasicBear>().Single(b => !b.IsComplete);
+        var onBelt = FindAll<BasicBear>().Where(b => !b.IsComplete).ToArray();
         game.Run("click StopTimer");
 
         Assert.False(Find<FluffMachine>().LidRenderer.enabled);
         Assert.Equal(20f, fluff.emission.rateOverTime.constant);
         Assert.Equal(5f, fluff.main.startSpeed.constant);
-        Assert.Equal(Vector2.zero, onBelt.GetComponent<Rigidbody2D>().velocity);
+        Assert.All(onBelt, b => Assert.Equal(Vector2.zero, b.GetComponent<Rigidbody2D>().velocity));
         Assert.False(timer.textToUpdate.enabled);
         Assert.True(Named("CreditsPanel").activeSelf);
         Assert.Equal(0.1f, done.GetComponent<Rigidbody2D>().gravityScale);
