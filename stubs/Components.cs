@@ -92,7 +92,6 @@ namespace UnityEngine
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         public void SetFloat(string name, float value) => parameters[name] = value;
         public void SetBool(string name, bool value) => parameters[name] = value;
-        public float GetFloat(string name) => parameters.TryGetValue(name, out var value) ? (float)value : 0f;
 
         public void SetTrigger(string name)
         {
