@@ -104,13 +104,13 @@ public class Game
                 switch (component)
                 {
                     case SpriteRenderer r when r.enabled:
-                        shows.Add($"sprite={r.sprite?.name ?? "none"} tint={Hex(r.color)}" + (r.flipX ? " flipX" : ""));
+                        shows.Add(Drawn(r.sprite, r.color) + (r.flipX ? " flipX" : ""));
                         break;
                     case Renderer r when r.enabled:
                         shows.Add($"offset={r.material.GetTextureOffset("_MainTex")}");
                         break;
                     case Image image when image.enabled:
-                        shows.Add($"sprite={image.sprite?.name ?? "none"} tint={Hex(image.color)}");
+                        shows.Add(Drawn(image.sprite, image.color));
                         break;
                     case TMP_Text text when text.enabled:
                         shows.Add($"text=\"{text.text}\"");
@@ -131,9 +131,9 @@ public class Game
         return screen.ToString();
     }
 
-    static string Hex(Color c)
+    static string Drawn(Sprite sprite, Color c)
     {
         int Byte(float f) => (int)Math.Round(Mathf.Clamp01(f) * 255);
-        return $"#{Byte(c.r):X2}{Byte(c.g):X2}{Byte(c.b):X2}{Byte(c.a):X2}";
+        return $"sprite={sprite?.name ?? "none"} tint=#{Byte(c.r):X2}{Byte(c.g):X2}{Byte(c.b):X2}{Byte(c.a):X2}";
     }
 }

@@ -138,13 +138,12 @@ namespace UnityEngine
     /// </summary>
     public class Transform : Component
     {
-        internal Transform parentTransform;
         internal readonly List<Transform> children = new List<Transform>();
         public Vector3 localPosition;
         public Vector3 localScale = Vector3.one;
         public Quaternion rotation = Quaternion.identity;
 
-        public Transform parent => parentTransform;
+        public Transform parent { get; private set; }
         public Vector3 lossyScale => parent is null ? localScale : Vector3.Scale(parent.lossyScale, localScale);
 
         public Vector3 position
@@ -161,7 +160,7 @@ namespace UnityEngine
             var worldPosition = position;
             var worldScale = lossyScale;
             parent?.children.Remove(this);
-            parentTransform = newParent;
+            parent = newParent;
             newParent?.children.Add(this);
             if (worldPositionStays)
             {
