@@ -42,8 +42,8 @@ public class ResourceSource : MonoBehaviour
             highlightRenderer.gameObject.SetActive(false);
             standRenderer.enabled = true;
         }
-        Color startColor = previewRenderer.color;
-        // Fully transparent for one second to show the stand was emptied, then the saved tint
+        Color startColor = Template.colorType.GetColor();
+        // Fully transparent for one second to show the stand was emptied, then the template's tint
         // returns.
         previewRenderer.color = new Color(1, 1, 1, 0);
         yield return new WaitForSeconds(1);

@@ -118,6 +118,13 @@ public class JobTests
         game.Wait(0.2);
         Assert.False(held);
         Assert.NotNull(Named("DustKick(Clone)"));
+
+        game.WalkTo(stand.transform.position.x, -1.5f);
+        game.Run("press Pickup");
+        game.Run("press Pickup");
+        game.Run("press Pickup");
+        game.Wait(1.1);
+        Assert.Equal(1f, stand.previewRenderer.color.a);
     }
 
     [Fact]
