@@ -18,7 +18,7 @@ public class BasicBear : MonoBehaviour
     /// <summary>
     /// Static and shared by all bears, so two bears created in a row never get the same color.
     /// </summary>
-    public static int LastIndex = -1;
+    public static int LastBearColor = -1;
     public Sprite[] BearSpriteMatrix;
     public List<Resource> CurrentResourcesWorn = new List<Resource>();
     
@@ -37,9 +37,9 @@ public class BasicBear : MonoBehaviour
         do
         {
             BearColor = Random.Range(0, 6);
-        } while (BearColor == LastIndex);
+        } while (BearColor == LastBearColor);
         
-        LastIndex = BearColor;
+        LastBearColor = BearColor;
     }
 
     void Start()

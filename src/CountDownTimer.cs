@@ -41,19 +41,19 @@ public class CountDownTimer : MonoBehaviour
         {
             TimerDuration -= Time.deltaTime * countDownMultiplier;
 
-            var timerprogress = 1f;
+            var timerProgress = 1f;
             if (InitialTime > 0f)
             {
-                timerprogress = (TimerDuration / InitialTime);
+                timerProgress = (TimerDuration / InitialTime);
             }
             if (slider != null)
             {
-                slider.value = timerprogress;
+                slider.value = timerProgress;
             }
 
             if (sliderTint is object)
             {
-                var tint = sliderTint.Evaluate(timerprogress);
+                var tint = sliderTint.Evaluate(timerProgress);
                 if (sliderFill != null)
                 {
                     sliderFill.color = tint;

@@ -12,7 +12,7 @@ public class FluffMachine : MonoBehaviour
     public float particleEmissionRateAdjustment = 4f;
     public float particleSpeedAdjustment = .5f;
     float speedTimer = 0;
-    float lastCheckedtTimeLeft = 0;
+    float lastCheckedTimeLeft = 0;
     /// <summary>
     /// Update keeps seeing zero time, so this flag keeps the burst and onExplode to one time only.
     /// </summary>
@@ -24,7 +24,7 @@ public class FluffMachine : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        lastCheckedtTimeLeft = ExplosionTimer.TimerDuration; 
+        lastCheckedTimeLeft = ExplosionTimer.TimerDuration; 
     }
 
     public void HideLid()
@@ -83,7 +83,7 @@ public class FluffMachine : MonoBehaviour
             var main = FluffSystem.main;
             var speed = main.startSpeed;
 
-            if (timeRemaining < lastCheckedtTimeLeft)
+            if (timeRemaining < lastCheckedTimeLeft)
             {
                 // Steps are 4 for rate and 0.5 for speed. Rate is bounded between 5 and 20, speed
                 // between 0.5 and 5. Because the checks come before the step, values can pass a
@@ -113,7 +113,7 @@ public class FluffMachine : MonoBehaviour
                 }
 
             }
-            lastCheckedtTimeLeft = timeRemaining;
+            lastCheckedTimeLeft = timeRemaining;
         }
     }
 }

@@ -77,10 +77,10 @@ public class PlayerController : MonoBehaviour
         var resourceSourceScript = collider.GetComponent<ResourceSource>();
         if (resourceSourceScript != null && CurrentHeldResource == null)
         {
-            var source = resourceSourceScript.PickupSource();
-            source.transform.SetParent(transform, true);
-            source.transform.localPosition = Vector3.zero;
-            CurrentHeldResource = source;
+            var resource = resourceSourceScript.PickupSource();
+            resource.transform.SetParent(transform, true);
+            resource.transform.localPosition = Vector3.zero;
+            CurrentHeldResource = resource;
             return true;
         }
         return false;

@@ -53,16 +53,15 @@ public class RecipeBoard : MonoBehaviour
                 itemsNeededForRecipe = Random.Range(1, itemsNeededForRecipe + 1);
             }
 
-            SpawnPoint rp = parentBear.GetComponentInChildren<SpawnPoint>();
-            Vector3 p = rp.transform.position;
-            GameObject go = Instantiate(bearRecipe, p, Quaternion.identity).gameObject;
-            BearRecipe order = go.GetComponent<BearRecipe>();
+            SpawnPoint spawnPoint = parentBear.GetComponentInChildren<SpawnPoint>();
+            GameObject recipeObject = Instantiate(bearRecipe, spawnPoint.transform.position, Quaternion.identity).gameObject;
+            BearRecipe order = recipeObject.GetComponent<BearRecipe>();
             order.PickRequirements(ResourcePool, itemsNeededForRecipe);
             if (order != null)
             {
                 // Parenting to the customer makes the order move and be destroyed with it.
                 order.transform.SetParent(parentBear.transform);
-                rp.SpawnedObject = go;
+                spawnPoint.SpawnedObject = recipeObject;
             }
             return order;
         }
