@@ -69,10 +69,8 @@ public class BearRecipe : MonoBehaviour
                 image.enabled = true;
                 image.color = ResourceColorUtils.GetColor(resource.colorType);
 
-                Vector2 centerVector;
-                centerVector = Vector2.zero;
-                Rect spriteRectMapped;
-                spriteRectMapped = new Rect();
+                Vector2 centerVector = Vector2.zero;
+                Rect spriteRectMapped = new Rect();
 
 
                 // The bounds start at a zero Rect, so the box always includes the sprite origin.
@@ -84,15 +82,12 @@ public class BearRecipe : MonoBehaviour
                     centerVector += vertex;
                 }
 
-                {
-                    // Scaling by 1/longest side normalises icons. A sprite 2 units wide gets scale
-                    // 0.5. The offset uses half the centroid at the same factor.
-                    float bigSide = Mathf.Max(spriteRectMapped.height, spriteRectMapped.width);
-                    centerVector /= resource.Sprite.vertices.Length; 
-                    RectTransform spriteTransform0 = image.rectTransform;
-                    spriteTransform0.position -= ((Vector3)centerVector * .5f) * 1 / bigSide;
-                    image.rectTransform.localScale = (Vector3)(Vector2.one * 1 / bigSide);
-                }
+                // Scaling by 1/longest side normalises icons. A sprite 2 units wide gets scale
+                // 0.5. The offset uses half the centroid at the same factor.
+                float bigSide = Mathf.Max(spriteRectMapped.height, spriteRectMapped.width);
+                centerVector /= resource.Sprite.vertices.Length; 
+                image.rectTransform.position -= (Vector3)centerVector * .5f / bigSide;
+                image.rectTransform.localScale = Vector2.one / bigSide;
             }
         }
     }

@@ -51,7 +51,7 @@ public class CountDownTimer : MonoBehaviour
                 slider.value = timerProgress;
             }
 
-            if (sliderTint is object)
+            if (sliderTint != null)
             {
                 var tint = sliderTint.Evaluate(timerProgress);
                 if (sliderFill != null)

@@ -131,7 +131,7 @@ public class PlayerController : MonoBehaviour
     {
         if (Input.GetButtonDown("Pickup"))
         {
-            var collider = transform.gameObject.GetComponent<Collider2D>();
+            var collider = GetComponent<Collider2D>();
 
             // At most 10 overlapping colliders are considered. The rest are ignored.
             var results = new Collider2D[10];
